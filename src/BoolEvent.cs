@@ -1,0 +1,7 @@
+using UnityEngine.Events;
+
+/// <summary>
+/// Concrete subclass so a UnityEvent with a bool argument can be created and serialized.
+/// </summary>
+public class BoolEvent : UnityEvent<bool> {
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GridResizer : MonoBehaviour
+{
+    public GridLayoutGroup grid;
+    public int referenceSlotPixelSize = 100;
+    public int referenceXWidth = 1080;
+
+    void Start()
+    {
+        grid = GetComponent<GridLayoutGroup>();
+        // Scale factor from screen width; at 1080 pixels wide with defaults, f is 100/1080 times
+        // 1080 = 100.
+        float f = (Screen.width * 1f * referenceSlotPixelSize) / referenceXWidth;
+
+        //Resize Padding
+        grid.padding.left = (int)(grid.padding.left * f);
+        grid.padding.right = (int)(grid.padding.right * f);
+        grid.padding.top = (int)(grid.padding.top * f);
+        grid.padding.bottom = (int)(grid.padding.bottom * f);
+
+        //Resize Cell and Spacing
+        grid.cellSize = grid.cellSize * f;
+        grid.spacing = grid.spacing * f;
+
+    }
+}

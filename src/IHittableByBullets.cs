@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Same contract as IHittable, but visible only inside this assembly.
+/// </summary>
+internal interface IHittableByBullets
+{
+    void OnHit(Ball ball);
+}

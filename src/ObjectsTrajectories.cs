@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds only a list of objects; no behaviour here.
+/// </summary>
+public class ObjectsTrajectories : MonoBehaviour
+{
+    public GameObject[] objects;
+}

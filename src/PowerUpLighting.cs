@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class PowerUpLighting : PowerUp
+{
+    public bool gotHit;
+
+    public void Start()
+    {
+        EventManager.OnNextWave.AddListener(OnNewWave);
+        hp = 1;
+    }
+
+    public override void OnHit(Ball ball)
+    {
+        base.OnHit(ball);
+
+        // Only the first bullet ball to hit becomes magical; non-bullet balls neither trigger nor
+        // consume it.
+        if (!gotHit)
+        {
+            BulletBall toTakeDamage = ball as BulletBall;
+
+            if (toTakeDamage)
+            {
+                gotHit = true;
+                toTakeDamage.IsMagical = true;
+            }
+        }
+    }
+
+    public void Update()
+    {
+        if (gotHit)
+        {
+            // Reuses the health pickup sound.
+            SoundManager.Instance.PlaySoundOneShot(SoundManager.SoundTheme.HP_PickUp, SoundManager.SoundTheme.HP_PickUp_Volume);
+            Destroy(gameObject);
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class PowerUp_Directional : PowerUp
+{
+	public void Start()
+	{
+		// Durability scales with wave level; at wave 3, 0.75 * 3 truncates to 2.
+		hp = (int)(0.75f * LevelManager.WaveLevel);
+	}
+
+	public override void OnHit(Ball ball)
+	{
+		base.OnHit(ball);
+
+		BulletBall toTakeDamage = ball as BulletBall;
+
+		if (toTakeDamage != null)
+		{
+			// Random.Range on ints excludes the upper bound, so x is -3..2 and the new direction
+			// always points upward.
+			toTakeDamage.movement.SetDirection(new Vector3(Random.Range(-3, 3), 1, 0));
+		}
+	}
+}

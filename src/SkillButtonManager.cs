@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SkillButtonManager : MonoBehaviour {
+
+    public PrestigeButton[] prestigeButtons;
+}

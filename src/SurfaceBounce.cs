@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SurfaceBounce : BlockMBSurface, IHittable {
+
+    public override void OnHit(Ball ball)
+    {
+        base.OnHit(ball);
+    }
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Ready is zero, the value of an unset field.
+/// </summary>
+[System.Serializable]
+public enum TurretStates
+{
+    Ready,
+    Shooting,
+    Waiting,
+    Moving
+}

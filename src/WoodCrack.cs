@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps SolidThingBreakable behaviour unchanged under its own type.
+/// </summary>
+public class WoodCrack : SolidThingBreakable
+{
+    
+}
