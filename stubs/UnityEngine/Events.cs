@@ -10,7 +10,7 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        internal List<Delegate> calls = new List<Delegate>();
+        [NonSerialized] internal List<Delegate> calls = new List<Delegate>();
         public void RemoveAllListeners() => calls.Clear();
         protected void Add(Delegate d) => calls.Add(d);
         protected void Remove(Delegate d) => calls.RemoveAll(c => c.Equals(d));

@@ -59,6 +59,10 @@ namespace UnityEngine
             Input.mousePosition = Vector3.zero;
             Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0;
             Time.timeScale = 1;
+            Time.fixedDeltaTime = 0.02f;
+            Screen.width = 1080;
+            Screen.height = 1920;
+            Application.platform = RuntimePlatform.Android;
             Time.frameCount = 0;
             fixedAccum = 0;
             Random.InitState(0);

@@ -508,7 +508,7 @@ namespace UnityEngine
             {
                 bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (engine || (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType)))
+                    if (!f.IsDefined(typeof(NonSerializedAttribute)) && (engine || (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType))))
                         f.SetValue(to, Remap(f.GetValue(from), map));
             }
         }
@@ -534,8 +534,6 @@ namespace UnityEngine
                     var list = (IList)Activator.CreateInstance(v.GetType());
                     foreach (object x in l) list.Add(Remap(x, map));
                     return list;
-                case Delegate d:
-                    return d.Target is Object t && map.TryGetValue(t, out Object nt) ? Delegate.CreateDelegate(d.GetType(), nt, d.Method) : d;
             }
             Type type = v.GetType();
             if (type.IsValueType || !type.IsDefined(typeof(SerializableAttribute), false)) return v;
