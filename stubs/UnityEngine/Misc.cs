@@ -48,6 +48,24 @@ namespace UnityEngine
     {
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => Engine.Find<T>(true);
         public static void UnloadUnusedAssets() { }
+
+        // Reads Resources/<path>.json (or .txt) from the program's folder; only TextAsset is served.
+        public static T Load<T>(string path) where T : Object
+        {
+            foreach (string ext in new[] { ".json", ".txt" })
+            {
+                string file = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", path + ext);
+                if (System.IO.File.Exists(file) && typeof(T) == typeof(TextAsset))
+                    return (T)(Object)new TextAsset(System.IO.File.ReadAllText(file)) { name = path };
+            }
+            return null;
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; }
     }
 
     public static class PlayerPrefs
