@@ -1,0 +1,4 @@
+public static class GDPRAppodealEnwerFix
+{
+    public const string appodealGPDRSceneName = "AppodealGDPR";
+}

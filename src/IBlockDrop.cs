@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a slot that is never a drop target.
+/// </summary>
+public interface IBlockDrop
+{
+}
