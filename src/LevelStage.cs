@@ -8,5 +8,6 @@ public enum LevelStage
     bossSpawning,
     boss,
     win,
-    lose
+    lose,
+    start
 }
