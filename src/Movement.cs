@@ -9,6 +9,9 @@ public class Movement : MonoBehaviour
     const float skin = 0.01f;
 
     public float speed = 5f;
+    /// <summary>
+    /// Layers the cast can hit; leave out the ball's own.
+    /// </summary>
     public LayerMask mask;
     public Vector2 direction = Vector2.up;
     public RaycastHit2D hit;

@@ -8,6 +8,10 @@ using UnityEngine;
 public class PositionsMovement : MonoBehaviour
 {
     public float speed = 10f;
+    /// <summary>
+    /// Layers looked up at each point; leave out the mover's own.
+    /// </summary>
+    public LayerMask mask;
     public List<Vector3> positions = new List<Vector3>();
     public Action onReachFinalPoint;
     public Action<Collider2D> onReach;
@@ -31,7 +35,7 @@ public class PositionsMovement : MonoBehaviour
         if (Vector3.SqrMagnitude(target - transform.position) == 0f)
         {
             index++;
-            onReach?.Invoke(Physics2D.OverlapPoint(target));
+            onReach?.Invoke(Physics2D.OverlapPoint(target, mask));
             if (index == positions.Count)
             {
                 onReachFinalPoint?.Invoke();
