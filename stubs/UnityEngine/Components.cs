@@ -120,6 +120,7 @@ namespace UnityEngine
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
+    [System.Serializable]
     public struct LayerMask
     {
         public int value;
