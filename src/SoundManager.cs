@@ -37,7 +37,7 @@ public class SoundManager : MonoBehaviour
             return Instance.toggleData.toggle;
         }
         set {
-            toggleData.toggle = value;
+            Instance.toggleData.toggle = value;
         }
     }
 
