@@ -51,11 +51,11 @@ public class ChargingWeapon : ScriptableObject
     }
 
     /// <summary>
-    /// The special balls aim themselves with Turret.direction when launched, so there is nothing
-    /// to preview here.
+    /// Turns the turret to the pointer: the special balls take Turret.direction when launched.
     /// </summary>
     public void Aim()
     {
+        Turret.Instance.direction = Mouse.MouseWorldPos() - Turret.Instance.transform.position;
     }
 
     public void Shoot()
