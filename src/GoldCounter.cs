@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 
 /// <summary>
 /// Every counter on screen shows the shared gold value from save data; each registers on Awake.
@@ -8,6 +9,7 @@ using UnityEngine;
 public class GoldCounter : MonoBehaviour
 {
     public static List<GoldCounter> instances = new List<GoldCounter>();
+    public static UnityEvent OnChange = new UnityEvent();
 
     TextMeshProUGUI text;
 
@@ -22,6 +24,7 @@ public class GoldCounter : MonoBehaviour
         {
             UpdateTexts(value);
             SaveLoad.LoadingData.levelData.gold = value;
+            OnChange.Invoke();
         }
     }
 
