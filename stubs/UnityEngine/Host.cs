@@ -135,8 +135,13 @@ namespace UnityEngine
             var (go, drags) = Handlers<IDragHandler>(from);
             e.pointerDrag = go;
             if (go != null) foreach (var h in Handlers<IBeginDragHandler>(go).Item2) h.OnBeginDrag(e);
-            for (Transform t = to.transform; t != null; t = t.parent) e.hovered.Add(t.gameObject);
-            foreach (var h in drags) h.OnDrag(e);
+            // The pointer passes over the source before it reaches the target.
+            foreach (GameObject over in new[] { from, to })
+            {
+                e.hovered.Clear();
+                for (Transform t = over.transform; t != null; t = t.parent) e.hovered.Add(t.gameObject);
+                foreach (var h in drags) h.OnDrag(e);
+            }
             foreach (var h in Handlers<IDropHandler>(to).Item2) h.OnDrop(e);
             if (go != null) foreach (var h in Handlers<IEndDragHandler>(go).Item2) h.OnEndDrag(e);
         }
