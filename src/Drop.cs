@@ -133,7 +133,7 @@ public class Drop : MonoBehaviour
             GameObject vfx = Instantiate(this.vfx, transform.position, Quaternion.identity);
             Destroy(this.gameObject);
         }
-        else if (cantFitlItemsNumber > 0)
+        else if (outOfSpace)
         {
             // A drop that still didn't fit turns half transparent.
             sprite.color = new Color(1f, 1f, 1f, 0.5f);

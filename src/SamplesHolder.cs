@@ -22,11 +22,11 @@ public class SamplesHolder : MonoBehaviour
     {
         get
         {
-            return textObject.GetComponentInChildren<TextMesh>().text;
+            return textObject.GetComponentInChildren<TextMesh>(true).text;
         }
         set
         {
-            textObject.GetComponentInChildren<TextMesh>().text = value;
+            textObject.GetComponentInChildren<TextMesh>(true).text = value;
         }
     }
 

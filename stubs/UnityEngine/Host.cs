@@ -38,12 +38,12 @@ namespace UnityEngine
                 Engine.Resume(c => c.wait is WaitForFixedUpdate);
             }
             Time.deltaTime = frameDelta;
+            Physics2D.CheckTriggers();
             Engine.Broadcast("Update");
             Engine.Resume(Engine.ReadyInUpdate);
             Engine.RunInvokes();
             Engine.Broadcast("LateUpdate");
             Engine.Resume(c => c.wait is WaitForEndOfFrame);
-            Physics2D.CheckTriggers();
             Engine.RunDestroys();
             Input.down = new HashSet<KeyCode>();
         }
