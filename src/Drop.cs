@@ -104,7 +104,7 @@ public class Drop : MonoBehaviour
 
     void TryToPutItDelay()
     {
-        if (!puttedToBackpack)
+        if (outOfSpace && !puttedToBackpack)
         {
             // Repeated requests within 0.5 s collapse into one attempt.
             CancelInvoke(nameof(TryToPutIt));

@@ -69,8 +69,10 @@ public class BlockDropBallTests : GameTest
         Assert.Equal(49, BlockMB.blocksFarmed);
         Assert.Equal(ore + 1, Count(s.ironOre));
         Assert.Equal(gold + 1, GoldCounter.Gold);
+        Backpack.GatherResourcesFromPlayground();
         RunSeconds(4);
         Assert.Empty(All<Drop>());
+        Assert.Equal(ore + 1, Count(s.ironOre));
         Assert.Contains(SoundManager.SoundTheme.GoldCoin, DropCatcher.instance.GetComponent<AudioSource>().oneShots);
     }
 
