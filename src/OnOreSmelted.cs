@@ -10,13 +10,14 @@ public class OnOreSmelted : MonoBehaviour
         SmelterGO.OnOreSmelted.AddListener(Smelted);
     }
 
-    // The listener stays on the event; a disabled component ignores it.
+    void OnDisable()
+    {
+        SmelterGO.OnOreSmelted.RemoveListener(Smelted);
+    }
+
     void Smelted()
     {
-        if (enabled)
-        {
-            enabled = false;
-            TutorialManager.Instance.UpState();
-        }
+        enabled = false;
+        TutorialManager.Instance.UpState();
     }
 }
