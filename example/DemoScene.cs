@@ -167,8 +167,18 @@ public class DemoScene
         booster.vfx = new[] { Make("Vfx0", booster.transform), Make("Vfx1", booster.transform), Make("Vfx2", booster.transform) };
         booster.boosts = new[] { 1f, 2f, 3f };
 
-        // The playground: turret, HP, rage, samples, the drop catcher and a block sample.
-        Make("Turret", scene, typeof(Turret));
+        // The playground: turret, walls, HP, rage, samples, the drop catcher and a block sample.
+        Turret turret = Make<Turret>("Turret", scene);
+        Make("Specials", scene, typeof(MouseManager)).AddComponent<TurretSpecialAttacks>().specialAttacks = new ChargingWeapon[0];
+        // Walls on the balls' mask (layer 0) send the balls back down to the turret.
+        foreach (var (x, y, w, h) in new[] { (-8f, 8f, 1f, 16f), (8f, 8f, 1f, 16f), (0f, 16f, 17f, 1f) })
+        {
+            GameObject wall = Make("Wall", scene, typeof(BoxCollider2D));
+            wall.transform.position = new Vector3(x, y, 0);
+            wall.GetComponent<BoxCollider2D>().size = new Vector2(w, h);
+        }
+        LevelManager.StartWave = 1;
+        LevelManager.FinalWave = 10;
         Make("Farms", scene, typeof(FarmsController)).GetComponent<FarmsController>().farms = Make("FarmsPanel", scene);
         HPBar hp = Make<HPBar>("HP", ui);
         hp.bar = Bar("HPBar", ui);
@@ -178,6 +188,7 @@ public class DemoScene
         rage.activationButton = rage.GetComponent<Button>();
         rage.bar = Bar("RageBar", rage.transform);
         rage.turretVfx = Make("TurretVfx", rage.transform);
+        rage.turretVfx.SetActive(false);
         rage.comboText = Make<TextMeshPro>("ComboText", Make("Combo", Make("ComboRoot", p).transform).transform);
         rage.blink = Make("RageBlink", rage.transform, typeof(Image)).AddComponent<BlinkSinusoidUI>();
 
@@ -214,6 +225,7 @@ public class DemoScene
         s.ballSample.GetComponent<BounceMovement>().mask = 1;
         s.ballSample.layer = 1;
         s.ballSample.AddComponent<BulletBall>();
+        turret.ball = s.ballSample;
 
         scene.gameObject.SetActive(true);
         return s;

@@ -10,13 +10,22 @@ public static class Program
         DemoScene scene = DemoScene.Build();
         Host.RunFrames(2);
 
-        // A ball from the turret breaks a block; its drops fly to the catcher and into the backpack.
-        BlockMB block = scene.SpawnBlock(new Vector3(0, 5, 0), 1);
+        // The player presses on the field, aims at a block and lets go: the turret's volley breaks the block,
+        // its drops fly to the catcher and into the backpack, and the balls' return brings the next wave.
+        BlockMB block = scene.SpawnBlock(new Vector3(2, 5, 0), 1);
         Host.RunFrames(1);
-        scene.Fire(new Vector3(0, 3, 0));
+        Console.WriteLine("Wave " + LevelManager.WaveLevel + ", blocks: " + BlockMB.blocks.Count);
+        GameObject field = Turret.Instance.gameObject;
+        Host.PointerDown(field);
+        Host.SetMousePosition(new Vector3(2, 5, 0));
+        Host.RunFrames(1);
+        Host.PointerUp(field);
+        Console.WriteLine("Balls fired: " + Ball.balls.Count + " along " + Turret.Instance.direction);
         Host.RunSeconds(1);
         Console.WriteLine("Block broken: " + (block == null) + ", blocks left: " + BlockMB.blocks.Count);
         Host.RunSeconds(4);
+        Console.WriteLine("Balls in flight: " + Ball.balls.Count + ", wave " + LevelManager.WaveLevel
+            + ", waves passed " + LevelManager.WaveLevelsPassed);
         Console.WriteLine("Drops still flying: " + UnityEngine.Object.FindObjectsOfType<Drop>().Length);
         PrintBackpack(scene);
 

@@ -68,6 +68,7 @@ public class RageController : MonoBehaviour {
             currentCombo = 0;
             if (!rageRdyToUse)
             {
+                RageUp();
                 Instantiate(SamplesHolder.instance.comboSample, BlockMB.lastDestroyedBlockPosition, Quaternion.identity).SetActive(true);
             }
             Instantiate(comboText.transform.parent.parent.gameObject, BlockMB.lastDestroyedBlockPosition + Vector3.back * 10, comboText.transform.parent.parent.rotation).SetActive(true);

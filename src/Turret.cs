@@ -1,7 +1,13 @@
 using System;
+using SaveLoad;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
-public class Turret : MonoBehaviour
+/// <summary>
+/// Aims while the pointer is held on the playing field and fires the volley on release; the volley's
+/// end, when no ball is left, brings the next wave.
+/// </summary>
+public class Turret : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
     public static Turret Instance;
 
@@ -11,6 +17,7 @@ public class Turret : MonoBehaviour
     /// </summary>
     public Vector3 direction = Vector3.up;
     public SpeedMultiplier ballSpeedMultiplier = new SpeedMultiplier();
+    public GameObject ball;
 
     [Serializable]
     public class SpeedMultiplier
@@ -24,5 +31,54 @@ public class Turret : MonoBehaviour
     private void Awake()
     {
         Instance = this;
+    }
+
+    void Update()
+    {
+        if (turretState == TurretState.MouseSearching)
+        {
+            direction = Mouse.MouseWorldPos() - transform.position;
+        }
+        if (LoadingData.levelData.isShooting && Ball.balls.Count == 0)
+        {
+            NextWave();
+        }
+    }
+
+    public void OnPointerDown(PointerEventData eventData)
+    {
+        // No aiming while a volley is in flight.
+        if (!LoadingData.levelData.isShooting)
+        {
+            turretState = TurretState.MouseSearching;
+        }
+    }
+
+    public void OnPointerUp(PointerEventData eventData)
+    {
+        if (turretState != TurretState.MouseSearching)
+        {
+            return;
+        }
+        LoadingData.levelData.isShooting = true;
+        EventManager.OnShoot.Invoke();
+        for (int i = 0; i < AbilitiesHolder.Instance.GetValue(AbilityType.ballsCount); i++)
+        {
+            Instantiate(ball, transform.position, Quaternion.identity);
+        }
+        TurretSpecialAttacks.instance.ModulesShoot();
+        turretState = TurretState.reloading;
+    }
+
+    void NextWave()
+    {
+        LoadingData.levelData.isShooting = false;
+        LevelManager.WaveLevel++;
+        LevelManager.WaveLevelsPassed++;
+        EventManager.OnNextWave.Invoke();
+        if (LevelManager.WaveLevel == LevelManager.FinalWave)
+        {
+            LevelManager.LevelStage = LevelStage.caveEnded;
+        }
     }
 }

@@ -24,6 +24,7 @@ public abstract class GameTest
         LoadingData.enters = 0;
         LoadingData.chosenSkin = 0;
         BlockMB.blocks.Clear();
+        Ball.balls.Clear();
         ThingMB.things.Clear();
         LevelManager.WaveLevel = 1;
         LevelManager.WaveLevelsPassed = 0;

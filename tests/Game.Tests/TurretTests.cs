@@ -44,12 +44,13 @@ public class TurretTests : GameTest
         RageController.onRageIsFilled.AddListener(() => filled++);
 
         KillBlocks(s, -2, 0, 2);
+        Assert.Equal(1, LoadingData.levelData.rage);
         Assert.Equal(BlockMB.lastDestroyedBlockPosition, Assert.Single(Clones("ComboVfx")).transform.position);
         GameObject text = Assert.Single(Clones("ComboRoot"));
         Assert.Equal("x3", text.GetComponentInChildren<TextMeshPro>().text);
         Assert.Equal(BlockMB.lastDestroyedBlockPosition + Vector3.back * 10, text.transform.position);
 
-        for (int i = 0; i < 10; i++) rage.RageUp();
+        for (int i = 0; i < 9; i++) rage.RageUp();
         Assert.Equal(10, LoadingData.levelData.rage);
         Assert.True(rage.blink.isBlinking);
         Assert.Equal(1, filled);
@@ -280,25 +281,48 @@ public class TurretTests : GameTest
     }
 
     [Fact]
-    public void Specials_PointerMovesAimOnlyChargedWeaponsWhileSearching()
+    public void Specials_ShootingStartSkipsTheChargeCheck_NoAimWhileReloading()
     {
-        LoadingData.levelData.isShooting = true;
         PlayerPrefs.SetInt("ability" + (int)AbilityType.ballsCount, 1);
         DemoScene s = Scene();
+        LoadingData.levelData.isShooting = true;
         ChargingWeapon rock = Weapon(AbilityType.ballsCount, 0, s.ballSample);
         Specials(rock);
         Host.RunFrames(1);
         Assert.False(rock.IsCharged);
 
-        Turret.Instance.turretState = TurretState.MouseSearching;
-        Host.SetMousePosition(new Vector3(3, 4, 0));
-        Host.RunFrames(1);
-        Assert.Equal(Vector3.up, Turret.Instance.direction);
-
-        rock.CheckIfCharged();
-        Turret.Instance.turretState = TurretState.reloading;
+        rock.IsCharged = true;
         Host.SetMousePosition(new Vector3(-3, 4, 0));
         Host.RunFrames(1);
         Assert.Equal(Vector3.up, Turret.Instance.direction);
+    }
+
+    [Fact]
+    public void Volley_PressAimRelease_FiresBallsCount_TheirReturnBringsTheNextWave()
+    {
+        PlayerPrefs.SetInt("ability" + (int)AbilityType.ballsCount, 1);
+        DemoScene s = Scene();
+        s.ballSample.GetComponent<BounceMovement>().speed = 20;
+        RageController.instance.activationButton.interactable = true;
+        LevelManager.FinalWave = 2;
+        GameObject field = Turret.Instance.gameObject;
+        Host.PointerDown(field);
+        Host.SetMousePosition(new Vector3(3, 4, 0));
+        Host.RunFrames(1);
+        Host.PointerUp(field);
+        Assert.Equal(new[] { new Vector2(0.6f, 0.8f), new Vector2(0.6f, 0.8f) },
+            Clones("Ball").Select(b => b.GetComponent<BulletBall>().movement.direction));
+        Assert.True(LoadingData.levelData.isShooting);
+        Assert.False(RageController.instance.activationButton.interactable);
+
+        // A press while the volley is in flight fires nothing.
+        Host.PointerDown(field);
+        Host.PointerUp(field);
+        Assert.Equal(2, Clones("Ball").Count);
+
+        Host.RunSeconds(3);
+        Assert.Empty(Ball.balls);
+        Assert.Equal((2, 1, false, LevelStage.caveEnded),
+            (LevelManager.WaveLevel, LevelManager.WaveLevelsPassed, LoadingData.levelData.isShooting, LevelManager.LevelStage));
     }
 }
