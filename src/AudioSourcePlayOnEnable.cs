@@ -17,6 +17,6 @@ public class AudioSourcePlayOnEnable : MonoBehaviour
 
     public void Play()
     {
-        audioSource.Play();
+        SoundManager.PlaySFX(audioSource);
     }
 }

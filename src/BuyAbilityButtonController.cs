@@ -3,13 +3,14 @@ using TMPro;
 using UnityEngine;
 
 /// <summary>
-/// Shows the gold price of the items still missing in the craft panel's slots.
+/// Shows the tools price of the items still missing in the craft panel's slots; its button buys them,
+/// levelling up the selected ability.
 /// </summary>
 public class BuyAbilityButtonController : MonoBehaviour
 {
     static List<BuyAbilityButtonController> controllers = new List<BuyAbilityButtonController>();
     public TextMeshProUGUI priceText;
-    public int goldPerItem = 10;
+    public int toolsPerItem = 10;
     public int price;
 
     void Awake()
@@ -28,9 +29,17 @@ public class BuyAbilityButtonController : MonoBehaviour
         {
             if (controller != null)
             {
-                controller.price = missing * controller.goldPerItem;
+                controller.price = missing * controller.toolsPerItem;
                 controller.priceText.text = controller.price.ToString();
             }
+        }
+    }
+
+    public void Buy()
+    {
+        if (FindObjectOfType<ToolsCounter>().EnoughMoneyForBuying(price))
+        {
+            ASlots.instance.aSlot.LevelUp(true);
         }
     }
 }

@@ -259,6 +259,26 @@ public class SmeltingCraftingTests : GameTest
     }
 
     [Fact]
+    public void BuyAbilityButtonSpendsToolsOnTheMissingItems()
+    {
+        s = Scene();
+        Craft();
+        var buy = Ui<BuyAbilityButtonController>("Buy", null);
+        buy.priceText = Ui<TextMeshProUGUI>("Price", null);
+        Button button = buy.gameObject.AddComponent<Button>();
+        button.onClick.AddListener(buy.Buy);
+        AbilitieTreeSlot lucky = ASlots.GetASlot(AbilityType.luckyMelting);
+        lucky.Click();
+        Host.RunFrames(2);
+        ToolsCounter.Tools = 19;
+        Host.Click(button.gameObject);
+        Assert.Equal((20, 0, 19), (buy.price, lucky.aData.level, ToolsCounter.Tools));
+        ToolsCounter.Tools = 25;
+        Host.Click(button.gameObject);
+        Assert.Equal((1, 5), (lucky.aData.level, ToolsCounter.Tools));
+    }
+
+    [Fact]
     public void TutorialStepsAdvanceInTheSmelter()
     {
         PlayerPrefs.SetInt("TutorialState", (int)TutorialState.putFuel);

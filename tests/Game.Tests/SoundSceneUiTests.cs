@@ -48,7 +48,14 @@ public class SoundSceneUiTests : GameTest
         s.sound.PlaySoundOneShot(clip, 0.3f);
         Assert.Equal(played + 1, src.oneShots.Count);
 
+        var rock = Make<AudioSource>();
+        rock.clip = clip;
+        var onEnable = rock.gameObject.AddComponent<AudioSourcePlayOnEnable>();
+        Assert.Single(rock.oneShots);
+
         s.sound.SoundTurnOnOff(false);
+        onEnable.Play();
+        Assert.Single(rock.oneShots);
         SoundManager.PlaySFX(other, clip, 1f);
         SoundManager.PlaySFX(other);
         SoundManager.PlaySFX(other, 1f, 2f, 0f, 1f);
