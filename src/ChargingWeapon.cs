@@ -55,7 +55,7 @@ public class ChargingWeapon : ScriptableObject
     /// </summary>
     public void Aim()
     {
-        Turret.Instance.direction = Mouse.MouseWorldPos() - Turret.Instance.transform.position;
+        Turret.Instance.Aim();
     }
 
     public void Shoot()

@@ -37,12 +37,20 @@ public class Turret : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         if (turretState == TurretState.MouseSearching)
         {
-            direction = Mouse.MouseWorldPos() - transform.position;
+            Aim();
         }
         if (LoadingData.levelData.isShooting && Ball.balls.Count == 0)
         {
             NextWave();
         }
+    }
+
+    /// <summary>
+    /// Turns the turret to the pointer.
+    /// </summary>
+    public void Aim()
+    {
+        direction = Mouse.MouseWorldPos() - transform.position;
     }
 
     public void OnPointerDown(PointerEventData eventData)
