@@ -75,7 +75,7 @@ public class Turret : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             Instantiate(ball, transform.position, Quaternion.identity);
         }
         TurretSpecialAttacks.instance.ModulesShoot();
-        turretState = TurretState.reloading;
+        turretState = TurretState.shooting;
     }
 
     void NextWave()
@@ -83,6 +83,7 @@ public class Turret : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         LoadingData.levelData.isShooting = false;
         LevelManager.WaveLevel++;
         LevelManager.WaveLevelsPassed++;
+        turretState = TurretState.reloading;
         EventManager.OnNextWave.Invoke();
         if (LevelManager.WaveLevel == LevelManager.FinalWave)
         {

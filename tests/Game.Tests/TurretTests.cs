@@ -320,8 +320,18 @@ public class TurretTests : GameTest
         Host.PointerUp(field);
         Assert.Equal(2, Clones("Ball").Count);
 
+        // A combo in flight fills the bar, but the button unlocks only once the balls are back.
+        for (int i = 0; i < 9; i++) RageController.instance.RageUp();
+        for (int i = 0; i < 3; i++) RageController.instance.Combo();
+        Host.RunFrames(1);
+        Assert.NotEmpty(Ball.balls);
+        Assert.Equal(10, LoadingData.levelData.rage);
+        Assert.False(RageController.instance.activationButton.interactable || RageController.instance.rageRdyToUse);
+
         Host.RunSeconds(3);
         Assert.Empty(Ball.balls);
+        Assert.True(RageController.instance.activationButton.interactable && RageController.instance.rageRdyToUse);
+        Assert.Equal(TurretState.reloading, Turret.Instance.turretState);
         Assert.Equal((2, 1, false, LevelStage.caveEnded),
             (LevelManager.WaveLevel, LevelManager.WaveLevelsPassed, LoadingData.levelData.isShooting, LevelManager.LevelStage));
     }
