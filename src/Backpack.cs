@@ -250,10 +250,10 @@ public class Backpack : MonoBehaviour
                     // restore nothing.
                     if (slots[i].id == data[j].slotId)
                     {
-                        // An unknown itemId yields a null dropD, and the visuals are then left
-                        // off.
+                        // An unknown itemId yields a null dropD, and the slot then stays empty
+                        // with its visuals off.
                         slots[i].item.dropD = GetItemInDataBase(data[j].itemId);
-                        slots[i].item.count = data[j].count;
+                        slots[i].item.count = slots[i].item.dropD != null ? data[j].count : 0;
 
                         if (slots[i].item.count > 0 && slots[i].item.dropD != null)
                         {

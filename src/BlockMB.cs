@@ -128,9 +128,8 @@ public class BlockMB : SolidThingBreakable, IHittable
     {
         blockD = _blockd;
 
-        // If blockD is null, reading _blockd.graphic throws, so this early return only runs when
-        // both are non-null is impossible; callers must pass a non-null BlockD.
-        if (blockD == null && _blockd.graphic == null)
+        // Without a BlockD or its graphic there is nothing to show, and the hp is the wave level.
+        if (blockD == null || _blockd.graphic == null)
         {
             initialHp = LevelManager.WaveLevel;
             return;

@@ -46,4 +46,9 @@ public class BlockMBDPS : MonoBehaviour
 	{
 		Object.Destroy(this);
 	}
+
+	private void OnDestroy()
+	{
+		EventManager.OnNextWave.RemoveListener(OnNextWave);
+	}
 }

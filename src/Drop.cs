@@ -45,6 +45,13 @@ public class Drop : MonoBehaviour
         startPos.z = Zoffset;
     }
 
+    void OnDestroy()
+    {
+        SlotMB.TryToPutOresFromPlayground.RemoveListener(TryToPutItDelay);
+        EventManager.OnRestart.RemoveListener(OnRestart);
+        EventManager.OnNextWave.RemoveListener(Damaging);
+    }
+
     public void UpdateVisual()
     {
         sprite.sprite = dropD.sprite;

@@ -1,7 +1,7 @@
 using UnityEngine.Events;
 
 /// <summary>
-/// Game-wide events. Listeners never unsubscribe; UnityEvent skips the destroyed ones.
+/// Game-wide events. UnityEvent skips the listeners of destroyed objects.
 /// </summary>
 public static class EventManager
 {

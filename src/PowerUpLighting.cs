@@ -6,7 +6,6 @@ public class PowerUpLighting : PowerUp
 
     public void Start()
     {
-        EventManager.OnNextWave.AddListener(OnNewWave);
         hp = 1;
     }
 

@@ -4,8 +4,8 @@ public class PowerUp_Directional : PowerUp
 {
 	public void Start()
 	{
-		// Durability scales with wave level; at wave 3, 0.75 * 3 truncates to 2.
-		hp = (int)(0.75f * LevelManager.WaveLevel);
+		// Durability scales with wave level, at least 1; at wave 3, 0.75 * 3 truncates to 2.
+		hp = Mathf.Max(1, (int)(0.75f * LevelManager.WaveLevel));
 	}
 
 	public override void OnHit(Ball ball)

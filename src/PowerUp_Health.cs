@@ -7,7 +7,6 @@ public class PowerUp_Health : PowerUp
 
 	public void Start()
 	{
-		EventManager.OnNextWave.AddListener(OnNewWave);
 		hp = 1;
 	}
 

@@ -31,7 +31,7 @@ public class SlotMB : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHa
         SlotData loadData = GetLoadDataById(id);
         // The database lookup can return null for an unknown id, and the slot then stays empty.
         item.dropD = Backpack.instance.GetItemInDataBase(loadData.itemId);
-        item.count = GetLoadDataById(id).count;
+        item.count = item.dropD != null ? GetLoadDataById(id).count : 0;
 
         // Only turned on with a positive count and a known item, so a leftover count without an
         // item does not show.
@@ -101,6 +101,8 @@ public class SlotMB : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHa
                 Backpack.instance.firstSelector.SetActive(true);
 
                 MakeParent(Backpack.instance.firstSelector.transform, this.transform);
+                // The second selector starts on the source too, so a release over no slot moves nothing.
+                MakeParent(Backpack.instance.secondSelector.transform, this.transform);
 
                 ItemChaser.instance.gameObject.SetActive(true);
                 item.imageGO.color = new Color(1, 1, 1, 0.5f);

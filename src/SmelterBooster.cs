@@ -82,6 +82,11 @@ public class SmelterBooster : MonoBehaviour
         SetToZero();
     }
 
+    void OnDestroy()
+    {
+        EventManager.OnLanguageChange.RemoveListener(Awake);
+    }
+
     void UpdateIndex()
     {
         BoostIndex = boostIndex;

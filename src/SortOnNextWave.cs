@@ -13,6 +13,11 @@ public class SortOnNextWave : MonoBehaviour
         Sort();
     }
 
+    void OnDestroy()
+    {
+        EventManager.OnNextWave.RemoveListener(Sort);
+    }
+
     // Update is called once per frame
     void Update()
     {

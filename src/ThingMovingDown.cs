@@ -37,6 +37,11 @@ public class ThingMovingDown : MonoBehaviour
             EventManager.OnNextWave.AddListener(Move);
         }
     }
+
+    void OnDestroy()
+    {
+        EventManager.OnNextWave.RemoveListener(Move);
+    }
     public IEnumerator Start()
     {
         yield return new WaitForEndOfFrame();
@@ -65,12 +70,13 @@ public class ThingMovingDown : MonoBehaviour
         // step.
         endPos = transformC.position + direction;
 
-        // Stops within 0.05 units rather than exactly on the target.
+        // Moves until within 0.05 units, then sets the target exactly, so the steps stay on the grid.
         while (Vector3.Magnitude(endPos - transformC.position) > 0.05f)
         {
             transformC.position = Vector3.MoveTowards(transformC.position, endPos, moveDownSpeed * Time.deltaTime * speed);
             yield return new WaitForEndOfFrame();
         }
+        transformC.position = endPos;
         yield return null;
     }
 

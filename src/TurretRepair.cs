@@ -70,6 +70,12 @@ public class TurretRepair : MonoBehaviour
         HPBar.OnHpChanged.AddListener(StartRepair);
         EventManager.OnWinOrLose.AddListener(UpdateText);
     }
+
+    void OnDestroy()
+    {
+        HPBar.OnHpChanged.RemoveListener(StartRepair);
+        EventManager.OnWinOrLose.RemoveListener(UpdateText);
+    }
     /// <summary>
     /// ServerTime.instance must exist before this Start runs.
     /// </summary>

@@ -94,6 +94,16 @@ public class BlockDropBallTests : GameTest
             Assert.Same(body[stage], b.sprites.Body.sprite);
         }
         Assert.Equal("2", b.textHp.text);
+
+        // Without a BlockD or its graphic the block keeps the wave level as its hp.
+        BlockD bare = ScriptableObject.CreateInstance<BlockD>();
+        bare.graphic = null;
+        LevelManager.WaveLevel = 3;
+        foreach (BlockD none in new[] { null, bare })
+        {
+            b.SetBlockD(none, 8);
+            Assert.Equal(3, b.initialHp);
+        }
     }
 
     [Fact]
@@ -302,6 +312,18 @@ public class BlockDropBallTests : GameTest
     }
 
     [Fact]
+    public void ADirectionalPowerUpAtWaveOneTurnsTheBulletAsItBreaks()
+    {
+        PowerUp_Directional directional = PowerUp<PowerUp_Directional>(-3, 5);
+        Turret.Instance.direction = new Vector3(1, 2, 0);
+        BulletBall slanted = s.Fire(new Vector3(-4, 3, 0));
+        RunSeconds(1);
+        Assert.True(directional == null);
+        Vector2 d = slanted.movement.direction;
+        Assert.Equal(Math.Round(d.x / d.y), d.x / d.y);
+    }
+
+    [Fact]
     public void BottomLineTakesBlocksAndPowerUps()
     {
         s.blockD.damage = 2;
@@ -352,6 +374,12 @@ public class BlockDropBallTests : GameTest
         Wave();
         RunSeconds(1);
         Assert.Equal(5, block.transform.position.y, 1);
+
+        // Frames whose last step ends within 0.05 of the target still land on the grid.
+        LevelManager.LevelStage = LevelStage.start;
+        Wave();
+        RunSeconds(1, 0.025f);
+        Assert.Equal(4f, block.transform.position.y);
     }
 
     [Theory]

@@ -4,6 +4,7 @@ using SaveLoad;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -186,6 +187,13 @@ public class InventoryTests : GameTest
         Assert.Equal(new[] { "empty", "Iron x4" }, new[] { Stack(0), Stack(4) });
         Assert.Equal((Iron, 4), (SlotMB.GetLoadDataById(5).itemId, SlotMB.GetLoadDataById(5).count));
         Assert.Equal(-1, SlotMB.GetLoadDataById(1).itemId);
+
+        // A flick that leaves the source before any drag step hovers a slot moves nothing.
+        PointerEventData flick = new PointerEventData();
+        B.slots[2].OnBeginDrag(flick);
+        B.slots[2].OnDrag(flick);
+        B.slots[2].OnEndDrag(flick);
+        Assert.Equal(new[] { "Coal x2", "Iron x4" }, new[] { Stack(2), Stack(4) });
     }
 
     [Fact]
