@@ -341,16 +341,16 @@ public class Backpack : MonoBehaviour
             return;
         }
 
-        int did = addCount;
+        int remaining = addCount;
         ItemMB itemMb = FindUnfilledItem(dropd);
         if (itemMb != null)
         {
             // Example: MaxStack 10, count 7, adding 2 fits, so the stack becomes 9 and nothing is
             // left over.
-            if (did <= itemMb.dropD.MaxStack - itemMb.count)
+            if (remaining <= itemMb.dropD.MaxStack - itemMb.count)
             {
-                itemMb.count += did;
-                did = 0;
+                itemMb.count += remaining;
+                remaining = 0;
                 itemMb.textGO.text = itemMb.count.ToString();
                 outOfSpace = 0;
                 itemMb.slot.UpdateItemAndSlot();
@@ -359,7 +359,7 @@ public class Backpack : MonoBehaviour
 
             // Example: MaxStack 10, count 7, adding 5 fills the stack to 10 and carries 3 to an
             // empty slot.
-            did -= itemMb.dropD.MaxStack - itemMb.count;
+            remaining -= itemMb.dropD.MaxStack - itemMb.count;
             itemMb.count = itemMb.dropD.MaxStack;
             itemMb.textGO.text = itemMb.count.ToString();
             itemMb.slot.UpdateItemAndSlot();
@@ -372,10 +372,10 @@ public class Backpack : MonoBehaviour
         {
             itemMb = slot.item;
             itemMb.dropD = dropd;
-            if (did <= itemMb.dropD.MaxStack)
+            if (remaining <= itemMb.dropD.MaxStack)
             {
-                itemMb.count = did;
-                did = 0;
+                itemMb.count = remaining;
+                remaining = 0;
                 itemMb.textGO.text = itemMb.count.ToString();
                 outOfSpace = 0;
                 ItemToItemMB(dropd, itemMb);
@@ -383,7 +383,7 @@ public class Backpack : MonoBehaviour
                 return;
             }
 
-            did -= itemMb.dropD.MaxStack;
+            remaining -= itemMb.dropD.MaxStack;
             itemMb.count = itemMb.dropD.MaxStack;
             itemMb.textGO.text = itemMb.count.ToString();
             ItemToItemMB(dropd, itemMb);
@@ -393,7 +393,7 @@ public class Backpack : MonoBehaviour
         // Reached whenever the amount did not fit, including when no slot was found, and flags the
         // panel as full.
         InventoryIsFull();
-        outOfSpace = did;
+        outOfSpace = remaining;
     }
 
 

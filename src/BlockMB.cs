@@ -203,11 +203,11 @@ public class BlockMB : SolidThingBreakable, IHittable
             }
         }
 
-        BulletBall toTakeDamage = ball as BulletBall;
+        BulletBall bulletBall = ball as BulletBall;
 
-        if (toTakeDamage)
+        if (bulletBall)
         {
-            if (toTakeDamage.IsMagical)
+            if (bulletBall.IsMagical)
             {
                 // Magic hits spawn the effect half a unit below the block, keeping the sample
                 // prefab's own z.
@@ -216,12 +216,12 @@ public class BlockMB : SolidThingBreakable, IHittable
                                 SamplesHolder.instance.blockDestroyByMagicBall.transform.position.z),
                                 Quaternion.identity);
 
-                TakeDamage(toTakeDamage.GetTotalDamage(), DamageType.magic);
+                TakeDamage(bulletBall.GetTotalDamage(), DamageType.magic);
             }
 
             else
             {
-                TakeDamage(toTakeDamage.GetTotalDamage());
+                TakeDamage(bulletBall.GetTotalDamage());
             }
         }
     }

@@ -187,15 +187,15 @@ public class CraftPanel : MonoBehaviour
 
                 slotsGO.Add(newSlot);
 
-                SlotMBCraft sMB = newSlot.GetComponent<SlotMBCraft>();
-                slots.Add(sMB);
-                sMB.item.TurnOn();
-                sMB.number = i;
-                sMB.countForCraft = craftDs.requirements[i].Count(level);
-                sMB.aSlot = ASlots.instance.aSlot;
-                sMB.id = AbilitieTreeSlot.IDFormulaForSlots(sMB.aSlot.aData.idIndex, i);
+                SlotMBCraft craftSlotMB = newSlot.GetComponent<SlotMBCraft>();
+                slots.Add(craftSlotMB);
+                craftSlotMB.item.TurnOn();
+                craftSlotMB.number = i;
+                craftSlotMB.countForCraft = craftDs.requirements[i].Count(level);
+                craftSlotMB.aSlot = ASlots.instance.aSlot;
+                craftSlotMB.id = AbilitieTreeSlot.IDFormulaForSlots(craftSlotMB.aSlot.aData.idIndex, i);
 
-                sMB.CheckIfDone();
+                craftSlotMB.CheckIfDone();
             }
 
             // The width is the slot count plus padding, e.g. 3 + 0.5 = 3.5.

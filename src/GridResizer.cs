@@ -10,19 +10,19 @@ public class GridResizer : MonoBehaviour
     void Start()
     {
         grid = GetComponent<GridLayoutGroup>();
-        // Scale factor from screen width; at 1080 pixels wide with defaults, f is 100/1080 times
+        // Scale factor from screen width; at 1080 pixels wide with defaults, it is 100/1080 times
         // 1080 = 100.
-        float f = (Screen.width * 1f * referenceSlotPixelSize) / referenceXWidth;
+        float scaleFactor = (Screen.width * 1f * referenceSlotPixelSize) / referenceXWidth;
 
         //Resize Padding
-        grid.padding.left = (int)(grid.padding.left * f);
-        grid.padding.right = (int)(grid.padding.right * f);
-        grid.padding.top = (int)(grid.padding.top * f);
-        grid.padding.bottom = (int)(grid.padding.bottom * f);
+        grid.padding.left = (int)(grid.padding.left * scaleFactor);
+        grid.padding.right = (int)(grid.padding.right * scaleFactor);
+        grid.padding.top = (int)(grid.padding.top * scaleFactor);
+        grid.padding.bottom = (int)(grid.padding.bottom * scaleFactor);
 
         //Resize Cell and Spacing
-        grid.cellSize = grid.cellSize * f;
-        grid.spacing = grid.spacing * f;
+        grid.cellSize = grid.cellSize * scaleFactor;
+        grid.spacing = grid.spacing * scaleFactor;
 
     }
 }

@@ -17,12 +17,12 @@ public class PowerUpLighting : PowerUp
         // consume it.
         if (!gotHit)
         {
-            BulletBall toTakeDamage = ball as BulletBall;
+            BulletBall bulletBall = ball as BulletBall;
 
-            if (toTakeDamage)
+            if (bulletBall)
             {
                 gotHit = true;
-                toTakeDamage.IsMagical = true;
+                bulletBall.IsMagical = true;
             }
         }
     }

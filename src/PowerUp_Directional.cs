@@ -12,13 +12,13 @@ public class PowerUp_Directional : PowerUp
 	{
 		base.OnHit(ball);
 
-		BulletBall toTakeDamage = ball as BulletBall;
+		BulletBall bulletBall = ball as BulletBall;
 
-		if (toTakeDamage != null)
+		if (bulletBall != null)
 		{
 			// Random.Range on ints excludes the upper bound, so x is -3..2 and the new direction
 			// always points upward.
-			toTakeDamage.movement.SetDirection(new Vector3(Random.Range(-3, 3), 1, 0));
+			bulletBall.movement.SetDirection(new Vector3(Random.Range(-3, 3), 1, 0));
 		}
 	}
 }

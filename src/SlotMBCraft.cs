@@ -73,13 +73,13 @@ public class SlotMBCraft : SlotMB {
     /// </summary>
     private void VersionCraftResolve()
     {
-        CraftD rDB = AbilitiesHolder.Instance.ReturnCrafDByAbType((AbilityType)ASlots.instance.aSlot.aData.idIndex);
-        if (rDB == null)
+        CraftD craftD = AbilitiesHolder.Instance.ReturnCrafDByAbType((AbilityType)ASlots.instance.aSlot.aData.idIndex);
+        if (craftD == null)
         {
             print("CraaftDNotFound");
             return;
         }
-        if(number >= rDB.requirements.Length)
+        if(number >= craftD.requirements.Length)
         {
             CraftPanel.instance.slotsGO.Remove(gameObject);
             CraftPanel.instance.slots.Remove(this);
@@ -87,9 +87,9 @@ public class SlotMBCraft : SlotMB {
             print("CraftD resolved. Was differentLength");
             return;
         }
-        if(item.dropD != rDB.requirements[this.number].dropD)
+        if(item.dropD != craftD.requirements[this.number].dropD)
         {
-            item.PutDropD(rDB.requirements[this.number].dropD);
+            item.PutDropD(craftD.requirements[this.number].dropD);
             item.count = 0;
             SaveSlot();
             print("CraftD resolved. DropD changed");

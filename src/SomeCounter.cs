@@ -1,14 +1,14 @@
 public class SomeCounter : Counter<SomeCounter> {
-    int qwe;
+    int count;
     public override int value
     {
         get
         {
-            return qwe;
+            return count;
         }
         set
         {
-            qwe = value;
+            count = value;
         }
     }
 }

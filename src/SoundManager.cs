@@ -96,14 +96,14 @@ public class SoundManager : MonoBehaviour
     {
         if (Instance != null && Instance.IsOn && clips != null && clips.Length > 0)
         {
-            int rInt = Random.Range(0, clips.Length);
+            int randomIndex = Random.Range(0, clips.Length);
             if (oneShoot)
             {
-                ASource.PlayOneShot(clips[rInt]);
+                ASource.PlayOneShot(clips[randomIndex]);
             }
             else
             {
-                ASource.clip = clips[rInt];
+                ASource.clip = clips[randomIndex];
                 ASource.Play();
             }
         }

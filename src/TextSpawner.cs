@@ -22,9 +22,9 @@ public class TextSpawner : MonoBehaviour
     /// </summary>
     public static void Spawn(Vector3 spawnPos)
     {
-        GameObject goEbj = Instantiate(go);
-        goEbj.transform.position = spawnPos;
-        goEbj.AddComponent<TextSpawner>();
+        GameObject newObject = Instantiate(go);
+        newObject.transform.position = spawnPos;
+        newObject.AddComponent<TextSpawner>();
     }
 
     private IEnumerator Move()

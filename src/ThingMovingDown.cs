@@ -10,7 +10,7 @@ public class ThingMovingDown : MonoBehaviour
 
     Vector3 endPos;
 
-    Transform transformC;
+    Transform cachedTransform;
     [Header("SortZ")]
     public float zDelta = 1f;
 
@@ -29,7 +29,7 @@ public class ThingMovingDown : MonoBehaviour
 
     public void Awake()
     {
-        transformC = transform;
+        cachedTransform = transform;
         // The listener is only added if the stage allows movement at Awake, so objects created in
         // other stages never step down.
         if (moveOnNewWave)
@@ -68,15 +68,15 @@ public class ThingMovingDown : MonoBehaviour
     {
         // The target is fixed from the current position, so overlapping waves each add one more
         // step.
-        endPos = transformC.position + direction;
+        endPos = cachedTransform.position + direction;
 
         // Moves until within 0.05 units, then sets the target exactly, so the steps stay on the grid.
-        while (Vector3.Magnitude(endPos - transformC.position) > 0.05f)
+        while (Vector3.Magnitude(endPos - cachedTransform.position) > 0.05f)
         {
-            transformC.position = Vector3.MoveTowards(transformC.position, endPos, moveDownSpeed * Time.deltaTime * speed);
+            cachedTransform.position = Vector3.MoveTowards(cachedTransform.position, endPos, moveDownSpeed * Time.deltaTime * speed);
             yield return new WaitForEndOfFrame();
         }
-        transformC.position = endPos;
+        cachedTransform.position = endPos;
         yield return null;
     }
 

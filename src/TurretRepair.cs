@@ -147,17 +147,17 @@ public class TurretRepair : MonoBehaviour
     /// </summary>
     public int GetRepairedElements()
     {
-        var temp = RepairedElements;
+        var repaired = RepairedElements;
 
         RepairedElements = 0;
 
         StartRepair();
-        if (temp == 0)
+        if (repaired == 0)
         {
             return 1;
         }
 
-        return temp;
+        return repaired;
 
     }
 
