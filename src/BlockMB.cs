@@ -199,7 +199,7 @@ public class BlockMB : SolidThingBreakable, IHittable
             }
             if (blockD.graphic.hitAnimation != null)
             {
-                anim.Play(anim.clip.name.ToString());
+                anim.Play(anim.clip.name);
             }
         }
 

@@ -77,7 +77,7 @@ public class BugBall : Ball
             GameObject vfx = Instantiate(dpsVfx);
             vfx.transform.SetParent(objectToDamage.transform);
             // Sits one unit toward the camera on z so the effect draws in front of the block.
-            vfx.transform.localPosition = Vector3.forward * -1f;
+            vfx.transform.localPosition = Vector3.back;
         }
     }
 

@@ -137,7 +137,7 @@ public class Drop : MonoBehaviour
         hp--;
         if (hp <= 0)
         {
-            GameObject vfx = Instantiate(this.vfx, transform.position, Quaternion.identity);
+            Instantiate(vfx, transform.position, Quaternion.identity);
             Destroy(this.gameObject);
         }
         else if (outOfSpace)

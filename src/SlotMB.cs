@@ -141,8 +141,8 @@ public class SlotMB : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHa
     public virtual void OnEndDrag(PointerEventData eventData) {
 
         SoundManager.Instance.PlaySound(SoundManager.SoundTheme.slotDrop, SoundManager.SoundTheme.BackPackSlotVolume);
-        item.imageGO.color = new Color(1, 1, 1, 1);
-        item.textGO.color = new Color(1, 1, 1, 1);
+        item.imageGO.color = Color.white;
+        item.textGO.color = Color.white;
 
         ItemChaser.instance.gameObject.SetActive(false);
         // Puts the item back under its own slot even when no move follows.

@@ -47,7 +47,7 @@ public class SlotMBCraft : SlotMB {
         }
         else {
             item.textGO.text = item.count.ToString() + "/" + this.countForCraft;
-            this.item.imageGO.color = new Color(1, 1, 1, 1);
+            this.item.imageGO.color = Color.white;
 
         }
     }

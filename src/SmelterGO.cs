@@ -146,11 +146,7 @@ public class SmelterGO : MonoBehaviour {
     }
 
     public bool IsChanged() {
-        var answer = false;
-        if (lastOreDropD != ore.item.dropD || lastFuelDropD != fuel.item.dropD) {
-            answer = true;
-        }
-        return answer;
+        return lastOreDropD != ore.item.dropD || lastFuelDropD != fuel.item.dropD;
     }
 
     public void Interrupt() {

@@ -80,10 +80,8 @@ public class SoundManager : MonoBehaviour
     public static void PlaySFX(AudioSource ASource, float minPitch, float maxPitch, float minVolume, float maxVolume) {
         if (Instance != null && Instance.IsOn)
         {
-            float Pitch = Random.Range(minPitch, maxPitch);
-            float Volume = Random.Range(minVolume, maxVolume);
-            ASource.pitch = Pitch;
-            ASource.volume = Volume;
+            ASource.pitch = Random.Range(minPitch, maxPitch);
+            ASource.volume = Random.Range(minVolume, maxVolume);
 
             ASource.PlayOneShot(ASource.clip);
         }

@@ -111,7 +111,7 @@ public class TurretRepair : MonoBehaviour
         }
         else
         {
-            countText.text = $"{(RepairedElements + HPBar.Instance.HP).ToString()}/{HPBar.Instance.MaximumHp}";
+            countText.text = $"{RepairedElements + HPBar.Instance.HP}/{HPBar.Instance.MaximumHp}";
         }
 
 
@@ -191,7 +191,7 @@ public class TurretRepair : MonoBehaviour
                 yield return new WaitForSecondsRealtime(tick);
                 yield return new WaitForEndOfFrame();
                 // Bar width is the elapsed share of repairTime times the starting width.
-                bar.sizeDelta = new Vector2(barStartSize.x * timer * 1 / repairTime * 1f, barStartSize.y);
+                bar.sizeDelta = new Vector2(barStartSize.x * timer / repairTime, barStartSize.y);
                 timer += tick;
                 timerText.text = (repairTime - timer).ToString("0.0");
             }
