@@ -7,7 +7,7 @@ using UnityEngine;
 [CreateAssetMenu(fileName = "ChargingWeapon", menuName = "ChargingWeapon")]
 public class ChargingWeapon : ScriptableObject
 {
-    const int cycle = 6;
+    public const int cycle = 6;
 
     public AbilityType abilityType;
     public GameObject ball;

@@ -37,7 +37,7 @@ public class TurretSpecialAttackIndicator : MonoBehaviour
         // The window component is optional; without it only the indicator is toggled.
         if (oneTimeWindow && charginWeaponType.isAvailable) oneTimeWindow.Open();
 
-        int cycle = 6;
+        int cycle = ChargingWeapon.cycle;
         int wavesPassed = LevelManager.WaveLevelsPassed;
         int queue = charginWeaponType.charginQueue;
         // C# % keeps the dividend's sign: queue 2 with 5 waves passed gives 6 + (-3) = 3, and a
