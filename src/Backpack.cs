@@ -405,14 +405,14 @@ public class Backpack : MonoBehaviour
         itemMB.UpdateItemVisual();
     }
 
-    public void RemoveItem(DropD RemoveItem)
+    public void RemoveItem(DropD dropd)
     {
         // Only the grid slots are scanned, not scene slots appended later in Awake.
         for (int i = 0; i < xSize * ySize; i++)
         {
             ItemMB itemMB = slots[i].item;
             // Takes a single unit from the first matching stack in slot order.
-            if (itemMB.dropD != null && itemMB.dropD.id == RemoveItem.id && itemMB.count > 0)
+            if (itemMB.dropD != null && itemMB.dropD.id == dropd.id && itemMB.count > 0)
             {
                 itemMB.count--;
                 itemMB.textGO.text = itemMB.count.ToString();
@@ -505,7 +505,6 @@ public class Backpack : MonoBehaviour
     public void PreSaveSlots()
     {
         List<SlotData> data = new List<SlotData>();
-        int emptySlot = 0;
         for (int i = 0; i < slots.Count; i++)
         {
             if (slots[i].item.dropD != null)
@@ -517,7 +516,6 @@ public class Backpack : MonoBehaviour
                 // The all-zero entry marks an empty slot; id 0 is never given to a grid slot, so
                 // loading skips it.
                 data.Add(new SlotData(0, 0, 0));
-                emptySlot = emptySlot + 1;
             }
         }
 

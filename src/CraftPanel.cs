@@ -82,7 +82,7 @@ public class CraftPanel : MonoBehaviour
     /// Old slots are always destroyed. New ones are built a frame later, and only if the ability is
     /// available and the panel is active.
     /// </summary>
-    public void MakeSlots(CraftD craftDs, int level, bool isLevelingUp)
+    public void MakeSlots(CraftD craftD, int level, bool isLevelingUp)
     {
         this.AutoFillButton.gameObject.SetActive(false);
 
@@ -91,7 +91,7 @@ public class CraftPanel : MonoBehaviour
         if (isLevelingUp)
         {
             levelUpVFX.gameObject.SetActive(true);
-            leveledUpAbility = craftDs.abilityType;
+            leveledUpAbility = craftD.abilityType;
 
             EventManager.OnAbilityLevelUp.Invoke();
 
@@ -104,9 +104,9 @@ public class CraftPanel : MonoBehaviour
 
         DestroyAllSlots();
 
-        if (ASlots.GetASlot(craftDs).IsAvailable && isActiveAndEnabled)
+        if (ASlots.GetASlot(craftD).IsAvailable && isActiveAndEnabled)
         {
-            StartCoroutine(NextFrame(craftDs, level, isLevelingUp));
+            StartCoroutine(NextFrame(craftD, level, isLevelingUp));
         }
     }
 
@@ -159,16 +159,16 @@ public class CraftPanel : MonoBehaviour
         AutoFillButton.gameObject.SetActive(false);
     }
 
-    IEnumerator NextFrame(CraftD craftDs, int level, bool isLevelingUp)
+    IEnumerator NextFrame(CraftD craftD, int level, bool isLevelingUp)
     {
         yield return new WaitForEndOfFrame();
 
         // At the last level (maximumLevels - 1) no slots or auto-fill button are shown, but the
         // texts are still updated.
-        if (level < craftDs.maximumLevels - 1)
+        if (level < craftD.maximumLevels - 1)
         {
             AutoFillButton.gameObject.SetActive(true);
-            for (int i = 0; i < craftDs.requirements.Length; i++)
+            for (int i = 0; i < craftD.requirements.Length; i++)
             {
                 // After a level-up, each slot's saved data is reset to zero of the new required
                 // item before the slot loads it.
@@ -177,12 +177,12 @@ public class CraftPanel : MonoBehaviour
                     int id = AbilitieTreeSlot.IDFormulaForSlots(ASlots.instance.aSlot.aData.idIndex, i);
 
                     SlotMB.GetLoadDataById(id).count = 0;
-                    SlotMB.GetLoadDataById(id).itemId = craftDs.requirements[i].dropD.id;
+                    SlotMB.GetLoadDataById(id).itemId = craftD.requirements[i].dropD.id;
                 }
 
                 // Slots are centred on the panel. With 3 requirements the offsets are -1, 0 and 1;
                 // with 4 they are -1.5, -0.5, 0.5 and 1.5, each times localScale.x.
-                Vector3 spawnPos = new Vector3(transform.position.x + transform.localScale.x * (i - craftDs.requirements.Length * 0.5f + 0.5f), transform.position.y, transform.position.z);
+                Vector3 spawnPos = new Vector3(transform.position.x + transform.localScale.x * (i - craftD.requirements.Length * 0.5f + 0.5f), transform.position.y, transform.position.z);
                 GameObject newSlot = Instantiate(slotSample, spawnPos, Quaternion.identity, transform);
 
                 slotsGO.Add(newSlot);
@@ -191,7 +191,7 @@ public class CraftPanel : MonoBehaviour
                 slots.Add(craftSlotMB);
                 craftSlotMB.item.TurnOn();
                 craftSlotMB.number = i;
-                craftSlotMB.countForCraft = craftDs.requirements[i].Count(level);
+                craftSlotMB.countForCraft = craftD.requirements[i].Count(level);
                 craftSlotMB.aSlot = ASlots.instance.aSlot;
                 craftSlotMB.id = AbilitieTreeSlot.IDFormulaForSlots(craftSlotMB.aSlot.aData.idIndex, i);
 
@@ -199,7 +199,7 @@ public class CraftPanel : MonoBehaviour
             }
 
             // The width is the slot count plus padding, e.g. 3 + 0.5 = 3.5.
-            panelForSlots.size = new Vector2(craftDs.requirements.Length + xSize, ySize);
+            panelForSlots.size = new Vector2(craftD.requirements.Length + xSize, ySize);
         }
         MakeText();
     }

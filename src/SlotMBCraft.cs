@@ -58,7 +58,6 @@ public class SlotMBCraft : SlotMB {
     public new void Start() {
         base.Start();
         if (item.dropD == null) {
-            int lvl = aSlot.aData.level;
             item.dropD = aSlot.craftDLevels.requirements[this.number].dropD;
             item.UpdateItemVisual();
             SaveSlot();

@@ -70,11 +70,11 @@ public class ToolsCounter : MonoBehaviour
     /// Spends the amount only when enough tools exist and returns true. Otherwise it returns false
     /// and leaves the count unchanged.
     /// </summary>
-    public bool EnoughMoneyForBuying(int _gold)
+    public bool EnoughMoneyForBuying(int price)
     {
-        if (Tools >= _gold)
+        if (Tools >= price)
         {
-            Tools -= _gold;
+            Tools -= price;
             return true;
         }
         else

@@ -75,9 +75,9 @@ public class UniversalBar : MonoBehaviour
         }
     }
 
-    public void AddValue(float AddValue)
+    public void AddValue(float addValue)
     {
-        SetValue(value + AddValue);
+        SetValue(value + addValue);
 
     }
 }
